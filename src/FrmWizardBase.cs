@@ -664,7 +664,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                 // Offline workflows leave the Download page straight for the Finish page. The
                 // Finish model is marked as having skipped installation, and offline installation
                 // data is copied once the view is loaded.
-                if (this.data.CurrentPageType == WzCommon.WizardPageType.Download && (this.data.CurrentWzdWorkflowType == WzCommon.WizardWorkflowTypes.OFFLINE || this.data.CurrentWzdWorkflowType == WzCommon.WizardWorkflowTypes.OFFLINEWITHOB))
+                if (this.data.CurrentPageType == WzCommon.WizardPageType.Download && (this.data.CurrentWzdWorkflowType == WzCommon.WizardWorkflowTypes.DownloadOnly || this.data.CurrentWzdWorkflowType == WzCommon.WizardWorkflowTypes.DownloadOnlyForAdditionalTools))
                 {
                     // Every one of these skip loops is bounded by the page count, so a missing
                     // target page ends the loop without loading a view.

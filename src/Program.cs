@@ -49,7 +49,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
             string selectedLanguageCode = string.Empty;
             string abVersionDescriptionFilePath = string.Empty;
             bool isSilentRelaunch = false;
-            WizardWorkflowTypes workflowType = WizardWorkflowTypes.Unknown; 
+            WizardWorkflowTypes workflowType = WizardWorkflowTypes.NotSelected; 
 
             try
             {
@@ -155,14 +155,14 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                     // have changed it. The splash thread and the wizard use this captured value.
                     Utility.MainThreadUICulture = Thread.CurrentThread.CurrentUICulture;
                     // This repeats the earlier resume test, and it must stay after the language
-                    // dialog. It also switches the workflow to ModifyOrUpdate and logs the RunOnce
+                    // dialog. It also switches the workflow to OnlineInstallation and logs the RunOnce
                     // trigger.
                     if (Utility.IsFileExists(abResumeStatusFilePath) && CommandLineArgument.Instance.TypeOfTrigger.Equals(TriggerType.Run_Once))
                     {
                         isSilentRelaunch = true;
                         abVersionDescriptionFilePath = Path.Combine(Application.StartupPath, @"AB_VersionCheck.xml");
                         packageScopeFilePath = Path.Combine(Application.StartupPath, "OptionDescriptions");
-                        workflowType = WizardWorkflowTypes.ModifyOrUpdate;
+                        workflowType = WizardWorkflowTypes.OnlineInstallation;
                         ErrorBase.WriteToLog("Application is triggered from registry HKCU - RunOnce!");
                     }
 
@@ -222,15 +222,15 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                         if (xmlDocument.DocumentElement != null)
                         {
                             // A missing or unparsable IsInstallOfflineAdditionalTools attribute
-                            // leaves the workflow as it was: Unknown, or ModifyOrUpdate after a
-                            // resume. "true" selects OfflineModify and "false" selects
-                            // OfflineInstall.
+                            // leaves the workflow as it was: NotSelected, or OnlineInstallation after a
+                            // resume. "true" selects AdditionalTools and "false" selects
+                            // OfflineInstallation.
                             XmlNode isInstallOfflineNode = xmlDocument.DocumentElement.SelectSingleNode("/Product/OptionSet/@IsInstallOfflineAdditionalTools");
                             string isInstallOfflineString = isInstallOfflineNode != null ? isInstallOfflineNode.InnerText : null;
                             bool isInstallOffline = false;
                             bool result = Boolean.TryParse(isInstallOfflineString, out isInstallOffline);
                             if (result)
-                                workflowType = isInstallOffline ? WizardWorkflowTypes.OfflineModify : WizardWorkflowTypes.OfflineInstall;
+                                workflowType = isInstallOffline ? WizardWorkflowTypes.AdditionalTools : WizardWorkflowTypes.OfflineInstallation;
 
                         }
                     }
@@ -291,7 +291,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                     // executable's parent folder. All other workflows use the
                     // AB_Components_DownloadScope app setting, with %VAR% tokens resolved. Either
                     // folder is created if it is missing.
-                    if (workflowType == WizardWorkflowTypes.OfflineInstall || workflowType == WizardWorkflowTypes.OfflineModify)
+                    if (workflowType == WizardWorkflowTypes.OfflineInstallation || workflowType == WizardWorkflowTypes.AdditionalTools)
                     {
                         DirectoryInfo infoParent = Directory.GetParent(Application.StartupPath);
                         InstallerDataMgr.Instance.PackageScopePath = Path.Combine(infoParent.FullName, "Packages");
@@ -577,7 +577,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                     {
                         cert[index] = (byte)ms.ReadByte();
                     }
-                    certificate.Import(cert);
+                    // Mono's X509Certificate2 is immutable (Import throws), so the certificate is built from the bytes.
+                    certificate = new X509Certificate2(cert);
                 }
                 // A rejected certificate throws a plain Exception, which is logged here and
                 // rethrown. Main runs this before any other setup, so the run ends with 1.
