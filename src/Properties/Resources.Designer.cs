@@ -523,5 +523,248 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI.Properties {
                 return ResourceManager.GetString("Wait_AB_Installation_Process", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Error_Msg_InvalidPackageScope {
+            get {
+                return ResourceManager.GetString("Error_Msg_InvalidPackageScope", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string StartPage_Title {
+            get {
+                return ResourceManager.GetString("StartPage_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string StartPage_Choose {
+            get {
+                return ResourceManager.GetString("StartPage_Choose", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Workflow_OnlineInstallation {
+            get {
+                return ResourceManager.GetString("Workflow_OnlineInstallation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Workflow_DownloadOnly {
+            get {
+                return ResourceManager.GetString("Workflow_DownloadOnly", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Workflow_WorkflowForAdditionalTools {
+            get {
+                return ResourceManager.GetString("Workflow_WorkflowForAdditionalTools", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Workflow_DownloadOnlyForAdditionalTools {
+            get {
+                return ResourceManager.GetString("Workflow_DownloadOnlyForAdditionalTools", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Workflow_OfflineInstallation {
+            get {
+                return ResourceManager.GetString("Workflow_OfflineInstallation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Workflow_AdditionalTools {
+            get {
+                return ResourceManager.GetString("Workflow_AdditionalTools", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string LicensePage_Title {
+            get {
+                return ResourceManager.GetString("LicensePage_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string LicensePage_Accept {
+            get {
+                return ResourceManager.GetString("LicensePage_Accept", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string OptionsPage_Title {
+            get {
+                return ResourceManager.GetString("OptionsPage_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string OptionsPage_Installed {
+            get {
+                return ResourceManager.GetString("OptionsPage_Installed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DownloadPage_Title {
+            get {
+                return ResourceManager.GetString("DownloadPage_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DownloadPage_Downloading {
+            get {
+                return ResourceManager.GetString("DownloadPage_Downloading", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DownloadPage_Failed {
+            get {
+                return ResourceManager.GetString("DownloadPage_Failed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DownloadPage_Done {
+            get {
+                return ResourceManager.GetString("DownloadPage_Done", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string DownloadPage_Aborted {
+            get {
+                return ResourceManager.GetString("DownloadPage_Aborted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string InstallationPage_Title {
+            get {
+                return ResourceManager.GetString("InstallationPage_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string InstallationPage_Installing {
+            get {
+                return ResourceManager.GetString("InstallationPage_Installing", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string InstallationPage_Done {
+            get {
+                return ResourceManager.GetString("InstallationPage_Done", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string InstallationPage_Aborted {
+            get {
+                return ResourceManager.GetString("InstallationPage_Aborted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string FinishPage_Title {
+            get {
+                return ResourceManager.GetString("FinishPage_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string FinishPage_Button {
+            get {
+                return ResourceManager.GetString("FinishPage_Button", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string FinishPage_Aborted {
+            get {
+                return ResourceManager.GetString("FinishPage_Aborted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string FinishPage_OfflineKit {
+            get {
+                return ResourceManager.GetString("FinishPage_OfflineKit", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string ActionDescriptions_Text {
+            get {
+                return ResourceManager.GetString("ActionDescriptions_Text", resourceCulture);
+            }
+        }
     }
 }
