@@ -66,14 +66,35 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Utilities
         public static bool IsAppFirstInstance(bool isCmdLineMode)
         {
             Process current = Process.GetCurrentProcess();
-            bool isFirst = !Process.GetProcessesByName(current.ProcessName).Any(p => p.Id != current.Id);
+            bool isFirst = !Process.GetProcesses().Any(p => p.Id != current.Id && IsRunning(p, current.ProcessName));
             if (!isFirst)
             {
                 ErrorBase.WriteToLog(Resources.Error_Msg_AppCommonABInstallerInstance);
-                if (!isCmdLineMode || !Wizard.Common.CommandLineArgument.Instance.IsInstallationSilent)
+                if (!isCmdLineMode)
                     ShowErrorDialog(Resources.Error_Msg_AppCommonABInstallerInstance);
             }
             return isFirst;
+        }
+
+        /// <summary>
+        /// True when the process runs the named program. Under Mono another managed process is named after the
+        /// runtime, so its command line's first argument (the program) is compared.
+        /// </summary>
+        private static bool IsRunning(Process process, string processName)
+        {
+            try
+            {
+                if (process.ProcessName.Equals(processName, StringComparison.OrdinalIgnoreCase))
+                    return true;
+                string commandLinePath = "/proc/" + process.Id + "/cmdline";
+                string program = File.Exists(commandLinePath)
+                    ? File.ReadAllText(commandLinePath).Split('\0').Skip(1).FirstOrDefault(arg => !arg.StartsWith("-")) : null;
+                return null != program && Path.GetFileName(program).Equals(processName + ".exe", StringComparison.OrdinalIgnoreCase);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public static string GetCombinedPath(string path1, string path2)

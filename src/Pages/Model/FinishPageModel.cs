@@ -28,9 +28,25 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
             CancelBtnText = Resources.FinishPage_Button;
         }
 
+        /// <summary>
+        /// The nearest page before this one whose work ran (a page passed over after an abort did not); in silent
+        /// mode, where no page precedes, the page whose work finished last.
+        /// </summary>
         private SetupProgressPageModel OutcomePage
         {
-            get { return PreviousModel as SetupProgressPageModel ?? SetupProgressPageModel.LastCompleted; }
+            get
+            {
+                if (null == PreviousModel)
+                    return SetupProgressPageModel.LastCompleted;
+                AbstractPageModel page = PreviousModel;
+                for (int step = 0; null != page && step < 8; step++, page = page.PreviousModel)
+                {
+                    SetupProgressPageModel progressPage = page as SetupProgressPageModel;
+                    if (null != progressPage && progressPage.IsStarted)
+                        return progressPage;
+                }
+                return null;
+            }
         }
 
         /// <summary>

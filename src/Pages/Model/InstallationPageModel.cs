@@ -87,7 +87,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
         private XmlTvModel CreateStatusTree()
         {
             XmlTvModel statusTree = new XmlTvModel(WorkflowOptionSets);
-            DownloadPageModel download = PreviousModel as DownloadPageModel ?? LastCompleted as DownloadPageModel;
+            DownloadPageModel download = (PreviousModel ?? LastCompleted) as DownloadPageModel;
             if (null != download && null != download.XmlTvModel)
             {
                 HashSet<string> notDownloaded = new HashSet<string>(download.XmlTvModel.Options
