@@ -53,7 +53,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
             sandbox.AddOptionSet("Main", false, "Alpha", "Beta");
             DownloadPageModel download = new DownloadPageModel(WizardWorkflowTypes.DownloadOnly);
             download.Pause();
-            download.StartWork();
+            download.StartWork(null);
             download.PauseSetupRunningProcess();
             for (int wait = 0; wait < 100 && !download.IsCompleted; wait++)
                 System.Threading.Thread.Sleep(50);

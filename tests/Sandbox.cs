@@ -75,6 +75,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
 
         public void Dispose()
         {
+            Registry.CurrentUser.DeleteSubKeyTree(@"Software\DRAVEVIO TELRINIA", false);
             Directory.Delete(Root, true);
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Threading;
 using DRAVEVIO.TELRINIA.ABInstaller.Install.UI.Properties;
 
 namespace DRAVEVIO.TELRINIA.ABInstaller.Wizard.Common
@@ -11,7 +10,6 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Wizard.Common
     public abstract class AbstractPageModel : IWizardPageHeaderInfo, IWizardPageFooterInfo
     {
         private string pageTitle = string.Empty;
-        private SynchronizationContext uiContext;
 
         protected AbstractPageModel(WizardWorkflowTypes workflowType)
         {
@@ -78,25 +76,6 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Wizard.Common
 
         public virtual void PrepareModelDataInSilentMode()
         {
-        }
-
-        /// <summary>
-        /// Remembers the calling (UI) thread's context, so that work started from it reports back there.
-        /// </summary>
-        protected void CaptureUIContext()
-        {
-            uiContext = SynchronizationContext.Current;
-        }
-
-        /// <summary>
-        /// Runs the action on the captured UI context, or at once when there is none.
-        /// </summary>
-        protected void RunOnUIContext(Action action)
-        {
-            if (null != uiContext)
-                uiContext.Post(state => action(), null);
-            else
-                action();
         }
     }
 }

@@ -19,6 +19,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
     public class DownloadPageModel : SetupProgressPageModel
     {
         private readonly ManualResetEvent resumed = new ManualResetEvent(true);
+        private volatile WebClient runningDownload;
 
         public DownloadPageModel(WizardWorkflowTypes workflowType)
             : base(workflowType)
@@ -48,6 +49,9 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
         {
             base.PauseSetupRunningProcess();
             resumed.Set();
+            WebClient client = runningDownload;
+            if (null != client)
+                client.CancelAsync();
         }
 
         protected override void DoWork()
@@ -71,14 +75,20 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
                     ErrorBase.Require(!string.IsNullOrEmpty(option.Url), "The option has no package URL.");
                     using (WebClient client = new WebClient())
                     {
-                        client.DownloadFile(new Uri(option.Url), Path.Combine(packageScopePath, option.Package));
+                        runningDownload = client;
+                        client.DownloadFileTaskAsync(new Uri(option.Url), Path.Combine(packageScopePath, option.Package)).Wait();
                     }
                     option.Status = OptionStatus.Downloaded;
                 }
                 catch (Exception ex)
                 {
-                    option.Status = OptionStatus.Failed;
-                    ErrorBase.WriteToLog(string.Format(Resources.DownloadPage_Failed, option.Name, ex.Message));
+                    // An abort cancels the running download.
+                    option.Status = IsAbortRequested ? OptionStatus.Skipped : OptionStatus.Failed;
+                    ErrorBase.WriteToLog(string.Format(Resources.DownloadPage_Failed, option.Name, ex.GetBaseException().Message));
+                }
+                finally
+                {
+                    runningDownload = null;
                 }
             }
             ReportProgress(100, IsAbortRequested ? Resources.DownloadPage_Aborted : Resources.DownloadPage_Done);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Threading;
 using DRAVEVIO.TELRINIA.ABInstaller.Core.InstallerDB;
 using DRAVEVIO.TELRINIA.ABInstaller.Utilities;
@@ -10,11 +11,13 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
 {
     /// <summary>
     /// A page that works through the selected options on a worker thread (Download, Installation).
-    /// Progress and completion reach the thread that started the work.
+    /// Progress and completion reach the UI thread through the page's control (Mono's WindowsFormsSynchronizationContext
+    /// posts to the thread that made the process's first control, here the splash's, so it is not used).
     /// </summary>
     public abstract class SetupProgressPageModel : AbstractPageModel
     {
         private volatile bool isAbortRequested;
+        private ISynchronizeInvoke uiThread;
 
         protected SetupProgressPageModel(WizardWorkflowTypes workflowType)
             : base(workflowType)
@@ -25,12 +28,12 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
         }
 
         /// <summary>
-        /// Raised on the starting thread when the work is done or aborted.
+        /// Raised on the UI thread when the work is done or aborted.
         /// </summary>
         public event EventHandler OnSetupProgressCompleted;
 
         /// <summary>
-        /// Raised on the starting thread when ProgressPercent or ProgressText changed.
+        /// Raised on the UI thread when ProgressPercent or ProgressText changed.
         /// </summary>
         public event EventHandler OnProgressChanged;
 
@@ -65,14 +68,14 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
         }
 
         /// <summary>
-        /// Starts the work on a worker thread, once.
+        /// Starts the work on a worker thread, once; its events reach the thread of the given control.
         /// </summary>
-        public void StartWork()
+        public void StartWork(ISynchronizeInvoke uiControl)
         {
             if (IsStarted)
                 return;
             IsStarted = true;
-            CaptureUIContext();
+            uiThread = uiControl;
             Thread worker = new Thread(() =>
             {
                 RunWork();
@@ -120,6 +123,14 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
         }
 
         protected abstract void DoWork();
+
+        private void RunOnUIContext(Action action)
+        {
+            if (null != uiThread && uiThread.InvokeRequired)
+                uiThread.BeginInvoke(action, null);
+            else
+                action();
+        }
 
         private void RunWork()
         {

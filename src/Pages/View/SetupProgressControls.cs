@@ -63,7 +63,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.View
         private void page_Load(object sender, EventArgs e)
         {
             Refresh();
-            model.StartWork();
+            model.StartWork(page);
         }
 
         private void model_OnProgressChanged(object sender, EventArgs e)
