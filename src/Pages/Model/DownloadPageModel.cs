@@ -19,7 +19,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
     public class DownloadPageModel : SetupProgressPageModel
     {
         private readonly ManualResetEvent resumed = new ManualResetEvent(true);
-        private volatile WebClient runningDownload;
+        private volatile WebRequest runningDownload;
 
         public DownloadPageModel(WizardWorkflowTypes workflowType)
             : base(workflowType)
@@ -49,9 +49,9 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
         {
             base.PauseSetupRunningProcess();
             resumed.Set();
-            WebClient client = runningDownload;
-            if (null != client)
-                client.CancelAsync();
+            WebRequest request = runningDownload;
+            if (null != request)
+                request.Abort();
         }
 
         protected override void DoWork()
@@ -73,10 +73,12 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
                 try
                 {
                     ErrorBase.Require(!string.IsNullOrEmpty(option.Url), "The option has no package URL.");
-                    using (WebClient client = new WebClient())
+                    runningDownload = WebRequest.Create(new Uri(option.Url));
+                    using (WebResponse response = runningDownload.GetResponse())
+                    using (Stream source = response.GetResponseStream())
+                    using (FileStream target = File.Create(Path.Combine(packageScopePath, option.Package)))
                     {
-                        runningDownload = client;
-                        client.DownloadFileTaskAsync(new Uri(option.Url), Path.Combine(packageScopePath, option.Package)).Wait();
+                        source.CopyTo(target);
                     }
                     option.Status = OptionStatus.Downloaded;
                 }
