@@ -5,6 +5,7 @@
 // Usage: mono Setup.exe [/dir:<folder>] [/quiet]   copy the payload (default folder <TEMP>/ABInstalled)
 //        mono Setup.exe /fail                      fail (exit 1) without copying anything
 //        mono Setup.exe /launched                  write Launched.txt into its own folder (follow-up program)
+//        /wait:<seconds> first waits, as a long setup does
 using System;
 using System.IO;
 
@@ -27,6 +28,8 @@ static class Setup
                 File.WriteAllText(Path.Combine(ownDir, "Launched.txt"), DateTime.Now.ToString("o") + Environment.NewLine);
                 return 0;
             }
+            if (arg.StartsWith("/wait:", StringComparison.OrdinalIgnoreCase))
+                System.Threading.Thread.Sleep(int.Parse(arg.Substring(6)) * 1000);
             if (arg.StartsWith("/dir:", StringComparison.OrdinalIgnoreCase) && arg.Length > 5)
             {
                 installDir = arg.Substring(5);
