@@ -80,6 +80,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
             Assert.AreEqual(Path.Combine(sandbox.Root, "Installer"), kit);
             Assert.IsTrue(File.Exists(Path.Combine(kit, "ABInstaller.exe")));
             Assert.IsTrue(File.Exists(Path.Combine(kit, "OptionDescriptions", "Tools.xml")));
+            Assert.IsFalse(File.Exists(Path.Combine(kit, "OptionDescriptions", "Main.xml")), "no package of it was downloaded");
             XElement optionSet = XDocument.Load(Path.Combine(kit, "OfflineInstallationData.xml")).Root.Element("OptionSet");
             Assert.AreEqual("Tools", (string)optionSet.Attribute("Name"));
             Assert.AreEqual("true", (string)optionSet.Attribute("IsInstallOfflineAdditionalTools"));

@@ -105,8 +105,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
         }
 
         /// <summary>
-        /// Writes the offline kit: the installer folder copied to "Installer" beside the package folder, with
-        /// OfflineInstallationData.xml listing the downloaded options. Returns the kit's folder, or null after an abort.
+        /// Writes the offline kit: the installer folder copied to "Installer" beside the package folder (its option
+        /// descriptions cut to the downloaded options), with OfflineInstallationData.xml listing them. Returns the kit's folder, or null after an abort.
         /// </summary>
         public string WriteOfflineInstallationData()
         {
@@ -121,12 +121,25 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
             string optionDescriptions = InstallerDataMgr.Instance.OptionDescriptionScope;
             string kitOptionDescriptions = Path.Combine(kitFolder, "OptionDescriptions");
             Directory.CreateDirectory(kitOptionDescriptions);
+            HashSet<string> downloaded = new HashSet<string>(XmlTvModel.Options.Where(option => OptionStatus.Downloaded == option.Status).Select(option => option.Name));
             foreach (string sourcePath in Directory.GetFiles(optionDescriptions))
-                File.Copy(sourcePath, Path.Combine(kitOptionDescriptions, Path.GetFileName(sourcePath)), true);
+            {
+                string targetPath = Path.Combine(kitOptionDescriptions, Path.GetFileName(sourcePath));
+                if (!sourcePath.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
+                {
+                    File.Copy(sourcePath, targetPath, true);
+                    continue;
+                }
+                // The kit offers only the options whose packages it holds.
+                XDocument description = XDocument.Load(sourcePath);
+                description.Descendants("Option").Where(option => !downloaded.Contains((string)option.Attribute("Name"))).Remove();
+                if (description.Descendants("Option").Any())
+                    description.Save(targetPath);
+            }
             bool isAdditionalTools = WizardWorkflowTypes.DownloadOnlyForAdditionalTools == WorkflowType;
             new XDocument(new XElement("Product", XmlTvModel.OptionSets.Select(set =>
             {
-                XElement element = set.ToXml(set.Options.Where(option => OptionStatus.Downloaded == option.Status), false);
+                XElement element = set.ToXml(set.Options.Where(option => downloaded.Contains(option.Name)), false);
                 element.Add(new XAttribute("IsInstallOfflineAdditionalTools", isAdditionalTools ? "true" : "false"));
                 return element;
             }))).Save(Path.Combine(kitFolder, "OfflineInstallationData.xml"));
