@@ -43,16 +43,29 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
         [Test]
         public void SilentInstallationInstallsTheDefaultOptionsWithoutAWindow()
         {
+            // The installer records what it installed in the machine's ABVersion.xml; the test puts it back.
+            string record = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "DRAVEVIO TELRINIA AB Installer", "ABVersion.xml");
+            byte[] recorded = File.Exists(record) ? File.ReadAllBytes(record) : null;
             using (Sandbox sandbox = new Sandbox())
             {
-                sandbox.AddOptionSet("Main", false, "SilentAlpha", "SilentBeta");
-                string output;
-                int exitCode = Run(Path.Combine(sandbox.Root, "OptionDescriptions") + ",/l:en,/t:silent", sandbox.Root, out output);
-                Assert.AreEqual(0, exitCode, output);
-                StringAssert.Contains("0 - Pass", output);
-                Assert.IsTrue(File.Exists(Path.Combine(sandbox.InstallFolder("SilentBeta"), "SilentBeta.txt")));
-                string log = File.ReadAllText(Path.Combine(sandbox.Root, "ABInstaller", "ABInstaller.log"));
-                StringAssert.Contains("Installed: SilentAlpha, SilentBeta", log);
+                try
+                {
+                    sandbox.AddOptionSet("Main", false, "SilentAlpha", "SilentBeta");
+                    string output;
+                    int exitCode = Run(Path.Combine(sandbox.Root, "OptionDescriptions") + ",/l:en,/t:silent", sandbox.Root, out output);
+                    Assert.AreEqual(0, exitCode, output);
+                    StringAssert.Contains("0 - Pass", output);
+                    Assert.IsTrue(File.Exists(Path.Combine(sandbox.InstallFolder("SilentBeta"), "SilentBeta.txt")));
+                    string log = File.ReadAllText(Path.Combine(sandbox.Root, "ABInstaller", "ABInstaller.log"));
+                    StringAssert.Contains("Installed: SilentAlpha, SilentBeta", log);
+                }
+                finally
+                {
+                    if (null != recorded)
+                        File.WriteAllBytes(record, recorded);
+                    else
+                        File.Delete(record);
+                }
             }
         }
 
