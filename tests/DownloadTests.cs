@@ -10,22 +10,8 @@ using NUnit.Framework;
 namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
 {
     [TestFixture]
-    public class DownloadTests
+    public class DownloadTests : SandboxFixture
     {
-        private Sandbox sandbox;
-
-        [SetUp]
-        public void CreateSandbox()
-        {
-            sandbox = new Sandbox();
-        }
-
-        [TearDown]
-        public void DeleteSandbox()
-        {
-            sandbox.Dispose();
-        }
-
         private static string StatusOf(SetupProgressPageModel model, string optionName)
         {
             return model.XmlTvModel.Options.Single(option => option.Name == optionName).Status.ToString();

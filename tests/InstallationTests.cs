@@ -12,22 +12,8 @@ using NUnit.Framework;
 namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
 {
     [TestFixture]
-    public class InstallationTests
+    public class InstallationTests : SandboxFixture
     {
-        private Sandbox sandbox;
-
-        [SetUp]
-        public void CreateSandbox()
-        {
-            sandbox = new Sandbox();
-        }
-
-        [TearDown]
-        public void DeleteSandbox()
-        {
-            sandbox.Dispose();
-        }
-
         private static InstallationPageModel DownloadAndInstall(WizardWorkflowTypes workflow)
         {
             DownloadPageModel download = new DownloadPageModel(workflow);

@@ -6,22 +6,13 @@ using NUnit.Framework;
 namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
 {
     [TestFixture]
-    public class NavigationTests
+    public class NavigationTests : SandboxFixture
     {
-        private Sandbox sandbox;
-
         [SetUp]
-        public void CreateSandbox()
+        public void AddOptionSets()
         {
-            sandbox = new Sandbox();
             sandbox.AddOptionSet("Main", false, "Alpha", "Beta");
             sandbox.AddOptionSet("Tools", true, "Gamma");
-        }
-
-        [TearDown]
-        public void DeleteSandbox()
-        {
-            sandbox.Dispose();
         }
 
         [Test]
@@ -91,7 +82,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
                 data.MoveToNextWizardPage();
                 OptionsPageModel options = (OptionsPageModel)data.CurrentPageModel;
                 Assert.AreEqual("Selection Page", options.PageTitle);
-                Assert.IsTrue(data.IsPreviousPageStart() == false);
+                Assert.IsFalse(data.IsPreviousPageStart());
                 foreach (var option in options.OptionSets[0].Options)
                     options.SetOptionSelected(option, false);
                 Assert.IsFalse(options.IsEnableNextBtn, "nothing selected");

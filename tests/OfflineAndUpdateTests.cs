@@ -12,23 +12,8 @@ using NUnit.Framework;
 namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
 {
     [TestFixture]
-    public class OfflineAndUpdateTests
+    public class OfflineAndUpdateTests : SandboxFixture
     {
-        private Sandbox sandbox;
-
-        [SetUp]
-        public void CreateSandbox()
-        {
-            sandbox = new Sandbox();
-        }
-
-        [TearDown]
-        public void DeleteSandbox()
-        {
-            CommandLineArgument.Instance.IsOfflineInstallation = false;
-            sandbox.Dispose();
-        }
-
         [Test]
         public void InstalledOptionsMissingFromTheOfflineDataAreListed()
         {

@@ -75,8 +75,29 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
 
         public void Dispose()
         {
+            CommandLineArgument.Instance.IsOfflineInstallation = false;
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\DRAVEVIO TELRINIA", false);
             Directory.Delete(Root, true);
+        }
+    }
+
+    /// <summary>
+    /// A fixture whose every test has a sandbox of its own.
+    /// </summary>
+    public abstract class SandboxFixture
+    {
+        internal Sandbox sandbox;
+
+        [NUnit.Framework.SetUp]
+        public void CreateSandbox()
+        {
+            sandbox = new Sandbox();
+        }
+
+        [NUnit.Framework.TearDown]
+        public void DeleteSandbox()
+        {
+            sandbox.Dispose();
         }
     }
 }
