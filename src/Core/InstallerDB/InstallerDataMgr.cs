@@ -144,6 +144,9 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Core.InstallerDB
         {
             string sourceFolder = Path.GetDirectoryName(Utility.GetApplicationFullPath());
             string targetFolder = Path.GetDirectoryName(SetUpTempBackupExePath);
+            // A restart runs from the copy itself.
+            if (Path.GetFullPath(sourceFolder) == Path.GetFullPath(targetFolder))
+                return;
             foreach (string sourcePath in Directory.GetFiles(sourceFolder, "*", SearchOption.AllDirectories))
             {
                 string targetPath = Path.Combine(targetFolder, sourcePath.Substring(sourceFolder.Length).TrimStart(Path.DirectorySeparatorChar));
