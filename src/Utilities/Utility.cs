@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Principal;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using DRAVEVIO.TELRINIA.ABInstaller.Core.InstallerDB;
 using DRAVEVIO.TELRINIA.ABInstaller.Install.UI.Properties;
 using Microsoft.Win32;
@@ -123,8 +122,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Utilities
         /// </summary>
         public static bool CheckIfABInstalled()
         {
-            string path = InstallerDataMgr.Instance.ABVersionFilePath;
-            return IsFileExists(path) && XDocument.Load(path).Descendants("Option").Any();
+            return InstallerDataMgr.Instance.GetInstalledOptions().Any();
         }
 
         public static void ShowUserConfirmationMessage(string message, out bool userInput)
