@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace DRAVEVIO.TELRINIA.ABInstaller.Wizard.Common
 {
@@ -87,8 +86,6 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Wizard.Common
 
         public void Dispose()
         {
-            foreach (IDisposable item in items.OfType<IDisposable>())
-                item.Dispose();
             items.Clear();
             CurrentIndex = -1;
         }
