@@ -28,6 +28,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Utilities
         /// </summary>
         public static CultureInfo MainThreadUICulture { get; set; }
 
+        private static bool isRelaunchRequested;
+
         public static string GetAppLogFilePath()
         {
             return Path.Combine(Path.Combine(Path.GetTempPath(), "ABInstaller"), "ABInstaller.log");
@@ -39,13 +41,17 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Utilities
         }
 
         /// <summary>
-        /// True when running as administrator; otherwise starts this program again elevated and returns false.
+        /// True when running as administrator; otherwise starts this program again elevated (once, and not from a relaunch) and returns false.
         /// </summary>
         public static bool IsUserAcceptedAdminPrivileges(bool isCmdLineMode)
         {
             if (new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator))
                 return true;
             string[] args = Environment.GetCommandLineArgs();
+            // One elevated copy per process at most, and none from a copy that is itself a relaunch.
+            if (isRelaunchRequested || (args.Length > 1 && args[1].Contains("relaunch")))
+                return false;
+            isRelaunchRequested = true;
             string arguments = "\"relaunch" + (args.Length > 1 ? "," + args[1] : string.Empty) + "\"";
             ErrorBase.WriteToLog("Not running as administrator (command-line mode: " + isCmdLineMode + "); relaunching elevated.");
             try
