@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using NUnit.Framework;
 
 namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
@@ -78,6 +80,65 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
                 Assert.AreEqual(1, Run(Path.Combine(sandbox.Root, "Source") + ",/l:en,/t:silent", sandbox.Root, out output));
                 StringAssert.Contains("holds no option descriptions", File.ReadAllText(Path.Combine(sandbox.Root, "ABInstaller", "ABInstaller.log")));
             }
+        }
+
+        [Test]
+        public void StartWithoutAdministratorRightsRelaunchesOnceAndEndsWithOne()
+        {
+            using (Sandbox sandbox = new Sandbox())
+            {
+                // An ordinary user (nobody when the tests run as root) under a process limit, so that a fault ends.
+                string asUser = Environment.UserName == "root" ? "setpriv --reuid=nobody --regid=nogroup --clear-groups " : string.Empty;
+                string xauthority = Environment.GetEnvironmentVariable("XAUTHORITY");
+                ProcessStartInfo startInfo = new ProcessStartInfo("bash", "-c \"chmod -R a+rwX '" + sandbox.Root + "' && ulimit -u 40 && exec " + asUser + "mono '" + Installer + "'\"")
+                {
+                    UseShellExecute = false
+                };
+                startInfo.EnvironmentVariables["TEMP"] = sandbox.Root;
+                startInfo.EnvironmentVariables["TMPDIR"] = sandbox.Root;
+                startInfo.EnvironmentVariables["HOME"] = sandbox.Root;
+                if (null != xauthority)
+                {
+                    File.Copy(xauthority, Path.Combine(sandbox.Root, "Xauthority"));
+                    startInfo.EnvironmentVariables["XAUTHORITY"] = Path.Combine(sandbox.Root, "Xauthority");
+                }
+                string log = Path.Combine(sandbox.Root, "ABInstaller", "ABInstaller.log");
+                try
+                {
+                    using (Process installer = Process.Start(startInfo))
+                    {
+                        Assert.IsTrue(installer.WaitForExit(60000), "the installer did not end");
+                        Assert.AreEqual(1, installer.ExitCode);
+                    }
+                    for (int wait = 0; wait < 60 && (InstallerProcesses().Any() || File.ReadAllText(log).Split('\n').Count(line => line.Contains("started")) < 2); wait++)
+                        Thread.Sleep(500);
+                    Thread.Sleep(2000);
+                    string[] lines = File.ReadAllText(log).Split('\n');
+                    Assert.AreEqual(2, lines.Count(line => line.Contains("started")), "the start and one relaunched copy");
+                    Assert.AreEqual(1, lines.Count(line => line.Contains("relaunching elevated")));
+                    Assert.IsEmpty(InstallerProcesses().ToArray(), "no installer is left running");
+                }
+                finally
+                {
+                    foreach (Process left in InstallerProcesses())
+                        left.Kill();
+                }
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Process> InstallerProcesses()
+        {
+            return Process.GetProcesses().Where(process =>
+            {
+                try
+                {
+                    return File.ReadAllText("/proc/" + process.Id + "/cmdline").Contains("ABInstaller.exe");
+                }
+                catch (IOException)
+                {
+                    return false;
+                }
+            });
         }
 
         [Test]
