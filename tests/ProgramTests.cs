@@ -87,10 +87,11 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
         {
             using (Sandbox sandbox = new Sandbox())
             {
-                // An ordinary user (nobody when the tests run as root) under a process limit, so that a fault ends.
+                // An ordinary user (nobody when the tests run as root) runs a copy it can read, under a process limit so that a fault ends.
                 string asUser = Environment.UserName == "root" ? "setpriv --reuid=nobody --regid=nogroup --clear-groups " : string.Empty;
                 string xauthority = Environment.GetEnvironmentVariable("XAUTHORITY");
-                ProcessStartInfo startInfo = new ProcessStartInfo("bash", "-c \"chmod -R a+rwX '" + sandbox.Root + "' && ulimit -u 40 && exec " + asUser + "mono '" + Installer + "'\"")
+                ProcessStartInfo startInfo = new ProcessStartInfo("bash", "-c \"cp -r '" + Path.GetDirectoryName(Installer) + "' '" + sandbox.Root + "/Installer' && chmod -R a+rwX '" + sandbox.Root
+                    + "' && ulimit -u 40 && exec " + asUser + "mono '" + sandbox.Root + "/Installer/ABInstaller.exe'\"")
                 {
                     UseShellExecute = false
                 };
