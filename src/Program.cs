@@ -65,6 +65,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                 isCmdLineMode = cmdLineArgs != null && cmdLineArgs.Length > 0 && !cmdLineArgs.Contains(@"relaunch") ? true : false;
                 SplashForm splashForm = null;
                 ThreadStart starter = null;
+                ManualResetEvent splashShown = new ManualResetEvent(false);
 
                 // A relaunch skips the single-instance check, but only when the first argument
                 // contains "relaunch" as a substring. Otherwise the admin check runs and is
@@ -175,7 +176,10 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                         {
                             Thread.CurrentThread.CurrentUICulture = Utility.MainThreadUICulture;
                             using (splashForm = new SplashForm())
+                            {
+                                splashForm.Shown += delegate { splashShown.Set(); };
                                 splashForm.ShowDialog();
+                            }
                         };
                         Thread displayThread = new Thread(starter);
                         displayThread.Start();
@@ -363,6 +367,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                         {
                             try
                             {
+                                // The splash is waited for until it is shown, so it can be closed here.
+                                if (null != starter) splashShown.WaitOne();
                                 if (null != splashForm && null != starter)
                                 {
                                     // The splash belongs to the display thread, so closing it from
