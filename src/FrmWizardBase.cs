@@ -184,13 +184,12 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                 //next button
                 tpnlWzdFtrNavigation.ColumnStyles[7].Width = 85;
                 // Worked numbers for the next column, which starts at 85. A text width of 110
-                // gives 135. A width of 100 is over 85 by only 15, so it stays at 85. A width of
+                // gives 135, and a width of 100 gives 125. A width of
                 // 70 gives 70 + 25 + 15 = 110. A width of 62 misses the "under 20 short" branch
                 // and gets 62 + 25 = 87. A width of 50 matches no branch and stays at 85.
                 if ((int)size.Width > 85)
                 {
-                    if (((int)size.Width - 85) > 15)
-                        tpnlWzdFtrNavigation.ColumnStyles[7].Width = (int)size.Width + 25;
+                    tpnlWzdFtrNavigation.ColumnStyles[7].Width = (int)size.Width + 25;
                 }
                 else if (((int)size.Width < 85) && ((int)size.Width - 85 < 10) && (85 - (int)size.Width < 20))
                     tpnlWzdFtrNavigation.ColumnStyles[7].Width = (int)size.Width + 25 + (85 - (int)size.Width);
