@@ -544,7 +544,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                 default:
                     {
                         ErrorBase.Require(false, string.Format(CultureInfo.CurrentUICulture,
-                            "The given wizard workflow: {0} is not handled programatically!", CurrentWzdWorkflowType.ToString()));
+                            "The given wizard workflow: {0} is not handled programatically!", wzdWorkflowType.ToString()));
                         break;
                     }
             }
