@@ -953,11 +953,13 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// </param>
         protected virtual void Dispose(bool disposing)
         {
-            // Only the current workflow's list is disposed here.
+            // Every cached workflow's list is disposed here; the current list is one of them.
             if (disposing && null != wzdPageList)
             {
                 // Dispose of managed resources.
-                wzdPageList.Dispose();
+                foreach (WizardPagesList pageList in WzdWorkflowPages.Values)
+                    pageList.Dispose();
+                SystemEvents.SessionEnding -= new SessionEndingEventHandler(SystemEvents_SessionEnding);
             }
         }
 
