@@ -24,72 +24,12 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <summary>
         /// Event emitted when page changes.
         /// </summary>
-        public event EventHandler<PageFooterStateChangedEventArgs> OnRefreshNavigationControls
-        {
-            add
-            {
-                // Lock-free add: the compare-exchange stores the combined delegate only if the
-                // field still holds the value read. If another thread changed it in between, the
-                // loop retries with the fresh value.
-                EventHandler<PageFooterStateChangedEventArgs> expectedEvent = OnRefreshNavigationControlsBackingField;
-                EventHandler<PageFooterStateChangedEventArgs> originalEvent;
-                do
-                {
-                    originalEvent = expectedEvent;
-                    EventHandler<PageFooterStateChangedEventArgs> newEvent = (EventHandler<PageFooterStateChangedEventArgs>)Delegate.Combine(originalEvent, value);
-                    expectedEvent = System.Threading.Interlocked.CompareExchange(
-                                             ref OnRefreshNavigationControlsBackingField, newEvent, originalEvent);
-                }
-                while ((object)expectedEvent != (object)originalEvent);
-            }
-            remove
-            {
-                EventHandler<PageFooterStateChangedEventArgs> expectedEvent = OnRefreshNavigationControlsBackingField;
-                EventHandler<PageFooterStateChangedEventArgs> originalEvent;
-                do
-                {
-                    originalEvent = expectedEvent;
-                    EventHandler<PageFooterStateChangedEventArgs> newEvent = (EventHandler<PageFooterStateChangedEventArgs>)Delegate.Remove(originalEvent, value);
-                    expectedEvent = System.Threading.Interlocked.CompareExchange (ref OnRefreshNavigationControlsBackingField, newEvent, originalEvent);
-                }
-                while ((object)expectedEvent != (object)originalEvent);
-            }
-        }
-        private event EventHandler<PageFooterStateChangedEventArgs> OnRefreshNavigationControlsBackingField;
+        public event EventHandler<PageFooterStateChangedEventArgs> OnRefreshNavigationControls;
 
         /// <summary>
         /// Event emitted when setup is completed in current page.
         /// </summary>
-        public event EventHandler OnSetupCompleted
-        {
-            add
-            {
-                EventHandler expectedEvent = OnSetupCompletedBackingField;
-                EventHandler originalEvent;
-                do
-                {
-                    originalEvent = expectedEvent;
-                    EventHandler newEvent = (EventHandler)Delegate.Combine(originalEvent, value);
-                    expectedEvent = System.Threading.Interlocked.CompareExchange(
-                                             ref OnSetupCompletedBackingField, newEvent, originalEvent);
-                }
-                while ((object)expectedEvent != (object)originalEvent);
-            }
-            remove
-            {
-                EventHandler expectedEvent = OnSetupCompletedBackingField;
-                EventHandler originalEvent;
-                do
-                {
-                    originalEvent = expectedEvent;
-                    EventHandler newEvent = (EventHandler)Delegate.Remove(originalEvent, value);
-                    expectedEvent = System.Threading.Interlocked.CompareExchange(
-                     ref OnSetupCompletedBackingField, newEvent, originalEvent);
-                }
-                while ((object)expectedEvent != (object)originalEvent);
-            }
-        }
-        private event EventHandler OnSetupCompletedBackingField;
+        public event EventHandler OnSetupCompleted;
 
         #endregion
 
@@ -899,9 +839,9 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
             ErrorBase.Require(null != e);
             ErrorBase.Require(null != sender);
             // Page events are forwarded with the page model as sender, not this object.
-            if (null != OnRefreshNavigationControlsBackingField)
+            if (null != OnRefreshNavigationControls)
             {
-                OnRefreshNavigationControlsBackingField(sender, e);
+                OnRefreshNavigationControls(sender, e);
             }
         }
 
@@ -909,9 +849,9 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         {
             ErrorBase.Require(null != e);
             ErrorBase.Require(null != sender);
-            if (null != OnSetupCompletedBackingField)
+            if (null != OnSetupCompleted)
             {
-                OnSetupCompletedBackingField(sender, e);
+                OnSetupCompleted(sender, e);
             }
         }
 
