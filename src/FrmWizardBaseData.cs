@@ -280,7 +280,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
             isSuccess = wzdPageList.SetCurrentIndex(toPageIndex);
             if (isSuccess)
             {
-                wzdPageList.MovetoPage(fromPageIndex);
+                wzdPageList.MoveToPage(fromPageIndex);
                 SetCurrentPageIndex();
                 SetCurrentPageModel();
                 SetCurrentPageType();

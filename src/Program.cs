@@ -260,12 +260,12 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                                 // When a newer release exists, this run always ends with 0. It
                                 // ends after launching the new version, after reporting a missing
                                 // link, or when the user declines. A positive status from
-                                // LaunchdifferentVersion is shown as a download error.
+                                // LaunchDifferentVersion is shown as a download error.
                                 if (updateCheck.CheckForUpdates(nodeContainingAddress, abVersionDescriptionFilePath))
                                 {
                                     if (Utility.AskYesNoConfirmation(Resources.LaunchingLatestVersionexe) == DialogResult.Yes && !string.IsNullOrEmpty(updateCheck.LatestProductLink))
                                     {
-                                        int fileDownloadStatus = updateCheck.LaunchdifferentVersion(updateCheck.LatestProductLink);
+                                        int fileDownloadStatus = updateCheck.LaunchDifferentVersion(updateCheck.LatestProductLink);
                                         if (fileDownloadStatus > 0)
                                             Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile);
                                         Application.Exit();
@@ -309,7 +309,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                     {
                         string appSettingPackageScope = Utility.GetValueFromAppSettings("AB_Components_DownloadScope");
                         InstallerDataMgr.Instance.PackageScopePath = appSettingPackageScope.Contains("%")
-                                                                      ? InstallerUtilities.ResolveEnvironmentVariabesInString(appSettingPackageScope)
+                                                                      ? InstallerUtilities.ResolveEnvironmentVariablesInString(appSettingPackageScope)
                                                                       : appSettingPackageScope;
                         if (!Directory.Exists(InstallerDataMgr.Instance.PackageScopePath))
                         {
@@ -341,7 +341,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                     InstallerDataMgr.Instance.InstallationMode = InstallMode.Install;
                     //If any codesys package is found under Complete Codesys folder in AppData, the same is to
                     //be written into ABVersion.xml
-                    InstallerDataMgr.Instance.UpdateCodesyInstalledPackagesToXml();
+                    InstallerDataMgr.Instance.UpdateCodesysInstalledPackagesToXml();
                     InstallerDataMgr.Instance.CreateRepository(InstallMode.Install);
                     //add version check file to appdata
                     DownloadLatestABVersionToAppData();

@@ -76,7 +76,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// from the passed in index.
         /// </summary>
         /// <param name="fromIndex">Previous index</param>
-        public void MovetoPage(int fromIndex)
+        public void MoveToPage(int fromIndex)
         {
             //Update the page type as required
             UpdatePageType();

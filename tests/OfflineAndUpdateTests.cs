@@ -55,8 +55,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Tests
                 File.WriteAllText(Path.Combine(codesys, "Motion.package"), string.Empty);
                 File.WriteAllText(Path.Combine(codesys, "notes.txt"), string.Empty);
 
-                InstallerDataMgr.Instance.UpdateCodesyInstalledPackagesToXml();
-                InstallerDataMgr.Instance.UpdateCodesyInstalledPackagesToXml();
+                InstallerDataMgr.Instance.UpdateCodesysInstalledPackagesToXml();
+                InstallerDataMgr.Instance.UpdateCodesysInstalledPackagesToXml();
                 CollectionAssert.AreEqual(new[] { "Motion" }, InstallerDataMgr.Instance.GetInstalledOptions().Select(option => option.Name).ToArray());
             }
             finally

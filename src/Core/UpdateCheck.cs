@@ -48,7 +48,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Core
         /// <summary>
         /// Downloads the installer at the link into a folder of its own in temp and starts it: 0 on success, 1 on failure.
         /// </summary>
-        public int LaunchdifferentVersion(string productLink)
+        public int LaunchDifferentVersion(string productLink)
         {
             try
             {

@@ -7,7 +7,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Utilities
         /// <summary>
         /// Replaces each %VAR% in the text with the value of that environment variable.
         /// </summary>
-        public static string ResolveEnvironmentVariabesInString(string text)
+        public static string ResolveEnvironmentVariablesInString(string text)
         {
             return Environment.ExpandEnvironmentVariables(text);
         }

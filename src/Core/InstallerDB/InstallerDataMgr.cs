@@ -120,7 +120,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Core.InstallerDB
         /// <summary>
         /// Adds each Codesys package found in the AppData folder "Complete Codesys" that ABVersion.xml lacks.
         /// </summary>
-        public void UpdateCodesyInstalledPackagesToXml()
+        public void UpdateCodesysInstalledPackagesToXml()
         {
             string codesysFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Complete Codesys");
             if (!Directory.Exists(codesysFolder))

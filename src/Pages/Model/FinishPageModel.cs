@@ -88,7 +88,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
                 return;
             foreach (OptionItem option in installation.InstalledInThisRun.Where(option => !string.IsNullOrEmpty(option.LaunchOnFinish)))
             {
-                string command = InstallerUtilities.ResolveEnvironmentVariabesInString(option.LaunchOnFinish).Trim();
+                string command = InstallerUtilities.ResolveEnvironmentVariablesInString(option.LaunchOnFinish).Trim();
                 int split = command.IndexOf(".exe ", StringComparison.OrdinalIgnoreCase);
                 string program = (split < 0 ? command : command.Substring(0, split + 4)).Replace('\\', Path.DirectorySeparatorChar);
                 string arguments = split < 0 ? string.Empty : command.Substring(split + 5);

@@ -110,7 +110,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
                     Directory.Delete(extractedFolder, true);
                 ZipFile.ExtractToDirectory(Path.Combine(packageFolder, option.Package), extractedFolder);
                 ProcessStartInfo startInfo = new ProcessStartInfo(Path.Combine(extractedFolder, option.Setup),
-                    InstallerUtilities.ResolveEnvironmentVariabesInString(option.Arguments))
+                    InstallerUtilities.ResolveEnvironmentVariablesInString(option.Arguments))
                 {
                     UseShellExecute = false,
                     WorkingDirectory = extractedFolder
