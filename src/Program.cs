@@ -62,7 +62,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                 // Command-line mode is any non-empty argument list that has no element equal to
                 // "relaunch". Contains here is the LINQ element test, not a substring test, so
                 // "-x,relaunch" as a single argument still counts as command-line mode.
-                isCmdLineMode = cmdLineArgs != null && cmdLineArgs.Length > 0 && !cmdLineArgs.Contains(@"relaunch") ? true : false;
+                isCmdLineMode = cmdLineArgs != null && cmdLineArgs.Length > 0 && !cmdLineArgs.Contains(@"relaunch");
                 SplashForm splashForm = null;
                 ThreadStart starter = null;
                 ManualResetEvent splashShown = new ManualResetEvent(false);
@@ -232,8 +232,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                             XmlNode isInstallOfflineNode = xmlDocument.DocumentElement.SelectSingleNode("/Product/OptionSet/@IsInstallOfflineAdditionalTools");
                             string isInstallOfflineString = isInstallOfflineNode != null ? isInstallOfflineNode.InnerText : null;
                             bool isInstallOffline = false;
-                            bool result = Boolean.TryParse(isInstallOfflineString, out isInstallOffline);
-                            if (result)
+                            if (Boolean.TryParse(isInstallOfflineString, out isInstallOffline))
                                 workflowType = isInstallOffline ? WizardWorkflowTypes.AdditionalTools : WizardWorkflowTypes.OfflineInstallation;
 
                         }
@@ -246,22 +245,20 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                         {
                             XElement xml = XElement.Load(abVersionDescriptionFilePath);
 
-                            XNamespace ns = "http://www150.example/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet";
-
                             // Only the first ReleaseInfoFile element in this namespace is read. An
                             // empty or missing value skips the update check completely.
-                            XElement nodeAtomationBuilber_version = xml.Elements(ns + "ReleaseInfoFile").Select(node => node)
+                            XElement releaseInfoFileNode = xml.Elements(VersionCheckDocument.Namespace + "ReleaseInfoFile")
                                    .FirstOrDefault();
 
-                            String nodeContainingAddress = nodeAtomationBuilber_version != null && !string.IsNullOrEmpty(nodeAtomationBuilber_version.Value) ? nodeAtomationBuilber_version.Value.ToString().Trim() : String.Empty;
-                            if (!string.IsNullOrEmpty(nodeContainingAddress))
+                            String releaseInfoAddress = releaseInfoFileNode != null && !string.IsNullOrEmpty(releaseInfoFileNode.Value) ? releaseInfoFileNode.Value.Trim() : String.Empty;
+                            if (!string.IsNullOrEmpty(releaseInfoAddress))
                             {
                                 UpdateCheck updateCheck = new UpdateCheck();
                                 // When a newer release exists, this run always ends with 0. It
                                 // ends after launching the new version, after reporting a missing
                                 // link, or when the user declines. A positive status from
                                 // LaunchDifferentVersion is shown as a download error.
-                                if (updateCheck.CheckForUpdates(nodeContainingAddress, abVersionDescriptionFilePath))
+                                if (updateCheck.CheckForUpdates(releaseInfoAddress, abVersionDescriptionFilePath))
                                 {
                                     if (Utility.AskYesNoConfirmation(Resources.LaunchingLatestVersionexe) == DialogResult.Yes && !string.IsNullOrEmpty(updateCheck.LatestProductLink))
                                     {
@@ -329,7 +326,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                         signCertificateType == VerifySignCertificate.External ? "External" :
                         "Unknown";
                     ErrorBase.WriteToLog("Verifying version check xml for signature. The executing application certificate is " + CertTypeChecked);
-                    if (!(VerifySignResult.Success == VerifySign.VerifySignature((string)abVersionDescriptionFilePath, validateForInternalCerts)))
+                    if (!(VerifySignResult.Success == VerifySign.VerifySignature(abVersionDescriptionFilePath, validateForInternalCerts)))
                     {
                         throw new IntegrityException();
                     }
@@ -344,7 +341,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                     InstallerDataMgr.Instance.UpdateCodesysInstalledPackagesToXml();
                     InstallerDataMgr.Instance.CreateRepository(InstallMode.Install);
                     //add version check file to appdata
-                    DownloadLatestABVersionToAppData();
+                    CopyLatestABVersionToAppData();
                     // The splash's DialogResult is Cancel when the user closed the splash during
                     // preparation, and in that case the run exits with 1. The splash is assigned
                     // on its own thread, so it can still be null here.
@@ -359,7 +356,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                     // the constructor carries out the silent work.
                     if (CommandLineArgument.Instance.IsInstallationSilent)
                     {
-                        FrmWizardBaseData wizardBaseData = new FrmWizardBaseData(isSilentRelaunch, workflowType);
+                        new FrmWizardBaseData(isSilentRelaunch, workflowType);
                     }
                     else
                     {
@@ -610,7 +607,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
             }
         }
 
-        private static void DownloadLatestABVersionToAppData()
+        private static void CopyLatestABVersionToAppData()
         {
 
             try
@@ -657,24 +654,24 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         }
 
         //Replaces the ProgramData AB_VersionCheck file when the installer's version is newer
-        private static void VersionChecker(string dravevioVersionDescriptionFilePathFromAppData, string dravevioVersion)
+        private static void VersionChecker(string dravevioVersionDescriptionFilePathFromAppData, string dravevioVersionDescriptionFilePathFromInstaller)
         {
             // If the given path does not exist, the path held by InstallerDataMgr is used instead.
-            string dravevioVersionDescriptionFilePath = File.Exists(dravevioVersion) ? dravevioVersion : InstallerDataMgr.Instance.ABVersionDescriptionFilePath;
-            VersionCheckDocument appDataDravevioVersionCheckDocument = new VersionCheckDocument(dravevioVersionDescriptionFilePath);
-            VersionCheckDocument ProgramDataDravevioVersionCheckDocument = new VersionCheckDocument(dravevioVersionDescriptionFilePathFromAppData);
+            string dravevioVersionDescriptionFilePath = File.Exists(dravevioVersionDescriptionFilePathFromInstaller) ? dravevioVersionDescriptionFilePathFromInstaller : InstallerDataMgr.Instance.ABVersionDescriptionFilePath;
+            VersionCheckDocument installerDravevioVersionCheckDocument = new VersionCheckDocument(dravevioVersionDescriptionFilePath);
+            VersionCheckDocument programDataDravevioVersionCheckDocument = new VersionCheckDocument(dravevioVersionDescriptionFilePathFromAppData);
             try
             {
                 Version versionOfInstallerPackage;
-                bool isSuccessVersionConversion = Version.TryParse(appDataDravevioVersionCheckDocument.ReleasedVersion, out versionOfInstallerPackage);
+                bool isInstallerPackageVersionParsed = Version.TryParse(installerDravevioVersionCheckDocument.ReleasedVersion, out versionOfInstallerPackage);
                 Version versionofAppDataLocation;
-                bool isSuccessVersionConv = Version.TryParse(ProgramDataDravevioVersionCheckDocument.ReleasedVersion, out versionofAppDataLocation);
+                bool isAppDataVersionParsed = Version.TryParse(programDataDravevioVersionCheckDocument.ReleasedVersion, out versionofAppDataLocation);
 
                 // The copy is replaced only when both ReleasedVersion values parse and the
                 // ProgramData version is strictly lower. For example, 2.1.0 in ProgramData is
                 // replaced by 2.2.0 but kept against 2.1.0. A read-only flag is cleared first so
                 // the delete can succeed.
-                if (isSuccessVersionConversion && isSuccessVersionConv)
+                if (isInstallerPackageVersionParsed && isAppDataVersionParsed)
                     if ((versionofAppDataLocation == null) || ((versionofAppDataLocation.CompareTo(versionOfInstallerPackage)) < 0))
                     {
                         FileInfo fileInfoProgramData = new FileInfo(dravevioVersionDescriptionFilePathFromAppData);
