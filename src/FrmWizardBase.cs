@@ -112,7 +112,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         private void UpdateHeaderInfo(IWizardPageHeaderInfo headerInfo)
         {
             // A null header is rejected here, before the title or banner is touched.
-            BaseErr.Require(false == (null == headerInfo));
+            BaseErr.Require(null != headerInfo);
 
             //set page title(form)
             this.Text = this.AppInfo + " - " + headerInfo.PageTitle;
@@ -128,7 +128,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         {
 
 
-            BaseErr.Require(false == (null == footerInfo));
+            BaseErr.Require(null != footerInfo);
             // The start page uses no header, so the 75-pixel header row collapses to zero height.
             // Every other page restores it.
             if (typeof(StartPageNewModel) == this.data.CurrentPageModel.GetType())
@@ -296,8 +296,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">event arguments</param>
         private void FrmWizardBase_Load(object sender, EventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
 
             try
             {
@@ -360,8 +360,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">Gets the footer navigation datastructure</param>
         private void data_OnRefreshNavigationControls(object sender, PageFooterStateChangedEventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
             
             try
             {
@@ -381,8 +381,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">event arguments</param>
         private void data_OnSetupCompleted(object sender, EventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
             try
             {
                 // When setup finishes, the wizard moves on exactly as if Next had been pressed.
@@ -401,8 +401,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">eventargs contained passed along for this event</param>
         private void FrmWizardBase_SizeChanged(object sender, EventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
 
             try
             {
@@ -422,8 +422,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">Gets the close reason</param>
         private void FrmWizardBase_FormClosing(object sender, FormClosingEventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
 
             try
             {
@@ -434,7 +434,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                 //always allow shutdown activity if shutdown/restart/logoff reason
                 if (CloseReason.WindowsShutDown == e.CloseReason)
                 {
-                    BaseErr.WriteToLog(string.Format("Windows shutdown is triggered and application is closing..."));
+                    BaseErr.WriteToLog("Windows shutdown is triggered and application is closing...");
 
                     //do not show any confirmation box
                     this.data.SaveSetupResumedStatus();
@@ -540,8 +540,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">Gets the EventArgs data</param>
         private void btnResetToDefault_Click(object sender, EventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
 
             try
             {
@@ -568,8 +568,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">Gets the event data</param>
         private void btnStart_Click(object sender, EventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
 
             try
             {
@@ -602,8 +602,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">Gets the event data</param>
         private void btnPrevious_Click(object sender, EventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
 
             try
             {
@@ -655,8 +655,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">Gets the event data</param>
         private void btnNext_Click(object sender, EventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
 
             try
             {
@@ -705,7 +705,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
                     {
                         if (this.data.MoveToNextWizardPage())
                         {
-                            if (DRAVEVIO.TELRINIA.ABInstaller.Wizard.Common.WizardPageType.Setup == this.data.CurrentPageType)
+                            if (WzCommon.WizardPageType.Setup == this.data.CurrentPageType)
                             {
                                 this.LoadCurrentPageView();
                                 break;
@@ -739,8 +739,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">Gets the event data</param>
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
 
             try
             {
@@ -761,8 +761,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">Gets the event data</param>
         private void btnDownload_Click(object sender, EventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
 
             try
             {
@@ -787,8 +787,8 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         /// <param name="e">Gets the event data</param>
         private void btnPause_Click(object sender, EventArgs e)
         {
-            BaseErr.Require(false == (null == e));
-            BaseErr.Require(false == (null == sender));
+            BaseErr.Require(null != e);
+            BaseErr.Require(null != sender);
 
             try
             {
