@@ -314,9 +314,7 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.UI
         public bool IsPreviousPageFinish()
         {
             // PreviousModel must be non-null here, or GetType throws NullReferenceException.
-            bool isPreviousFinishPgae = typeof(FinishPageModel) == CurrentPageModel.PreviousModel.GetType();
-
-            return isPreviousFinishPgae;
+            return typeof(FinishPageModel) == CurrentPageModel.PreviousModel.GetType();
         }
 
         /// <summary>
