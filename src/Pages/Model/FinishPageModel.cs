@@ -54,7 +54,11 @@ namespace DRAVEVIO.TELRINIA.ABInstaller.Install.Pages.Model
         /// </summary>
         public XmlTvModel XmlTvModel
         {
-            get { return null != OutcomePage && null != OutcomePage.XmlTvModel ? OutcomePage.XmlTvModel : new XmlTvModel(); }
+            get
+            {
+                SetupProgressPageModel outcomePage = OutcomePage;
+                return null != outcomePage && null != outcomePage.XmlTvModel ? outcomePage.XmlTvModel : new XmlTvModel();
+            }
         }
 
         /// <summary>
